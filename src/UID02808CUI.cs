@@ -75,10 +75,7 @@ namespace Ixlelin.UserPanel
                     _XEventArgs.Data["LOOKUP_DATA"] = _UID02808CV.ZZLookup;
                     _XEventArgs.Data["LOOKUP_COLUMN_NAME"] = "PO_DMI";
                     _UID02808CV.ZZPanels["UID02808C", "lookup"] = _UID02808CV.ZZLookup;
-                    // With no column chosen, the stored "column" state gets the lookup text rather
-                    // than a column name, so a later ACTIVETAB restores that text into
-                    // ZZWebOption.
-                    _UID02808CV.ZZPanels["UID02808C", "column"] = _UID02808CV.ZZLookup;
+                    _UID02808CV.ZZPanels["UID02808C", "column"] = _UID02808CV.ZZWebOption;
                 }
             }
             else if (cDefined_Code == "PICKUP")
