@@ -137,10 +137,12 @@ namespace Ixlelin.Framework.Util
             return context == null ? "" : context.Request[name] ?? "";
         }
 
-        /// <summary>The database file named by the setting DbName, from the application's folder.</summary>
+        private static string _DbName;
+
+        /// <summary>The database file named by the setting DbName, from the application's folder; read once.</summary>
         public static string DbName()
         {
-            return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["DbName"] ?? "ixlelin.db");
+            return _DbName ?? (_DbName = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigurationManager.AppSettings["DbName"] ?? "ixlelin.db"));
         }
     }
 }

@@ -356,6 +356,7 @@ namespace Ixlelin.Framework.UI
         public void OnInit(HttpContext context)
         {
             int.TryParse(context.Request["ZZPage"], out Page);
+            ZZLOGON_ID = XLiveManagement.getInstance()[context.Request["ZZLiveBlock"] ?? ""].getValue("LOGON_ID");
         }
 
         public void AddSimpleWhereClause(string table, string column, string value)
@@ -368,8 +369,12 @@ namespace Ixlelin.Framework.UI
             _Clauses.Add(new[] { kind, columns, value });
         }
 
+        /// <summary>Reads the page of lines; none for a user without the ACCESS right on the screen.</summary>
         public void Process()
         {
+            ZZDocsPermission permission = new ZZDocsPermission();
+            permission.Trans = Trans;
+            if (!permission.AccessRight(UID_CODE, ZZLOGON_ID, "ACCESS")) return;
             ZZSQLStatement statement = new ZZSQLStatement();
             statement.Trans = Trans;
             statement.Restrict = (Page + 1) * PageSize + 1;
