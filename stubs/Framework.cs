@@ -10,7 +10,6 @@ using System.Linq;
 using System.Text;
 using System.Web;
 using Dot.StreamObject;
-using Ixlelin.Framework.Export;
 
 namespace Ixlelin.Framework
 {
@@ -74,7 +73,6 @@ namespace Ixlelin.Framework
     {
         public string ToString(object value)
         {
-            if (value is DateTime) return ToDateTimeString((DateTime)value);
             return Convert.ToString(value, CultureInfo.InvariantCulture) ?? "";
         }
 
