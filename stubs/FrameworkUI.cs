@@ -390,6 +390,9 @@ namespace Ixlelin.Framework.UI
             Wxf.XDeclareStart();
             query.AttributeMappings.ForEach(Wxf.XDeclare);
             Wxf.XDeclareFinal();
+            ZZCOLUMN key = new ZZCOLUMN();
+            key.Trans = Trans;
+            List<bool> isKey = query.AttributeMappings.Select(c => { key.getDefault(c.TableName, c.ColumnName); return key.PK_COLUMN_BIT; }).ToList();
             QueryRows rows = new QueryRows(Trans);
             rows.CommandText = query.SQLStatement;
             rows.Open();
@@ -399,14 +402,11 @@ namespace Ixlelin.Framework.UI
                 if (n == (Page + 1) * PageSize) { HasNextPage = true; break; }
                 Wxf.AddNew();
                 List<string> keys = new List<string>();
-                ZZCOLUMN key = new ZZCOLUMN();
-                key.Trans = Trans;
                 for (int i = 0; i < query.AttributeMappings.Count; i++)
                 {
                     AttributeMapping column = query.AttributeMappings[i];
                     Wxf[column.Name] = rows[i];
-                    key.getDefault(column.TableName, column.ColumnName);
-                    if (key.PK_COLUMN_BIT) keys.Add(ZZGeneral.Base64Encoder(column.ColumnName + "=" + rows[i]));
+                    if (isKey[i]) keys.Add(ZZGeneral.Base64Encoder(column.ColumnName + "=" + rows[i]));
                 }
                 Wxf.PK_DATA = string.Join("|", keys);
                 Wxf.Update();
