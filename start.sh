@@ -6,7 +6,7 @@ root=$(cd "$(dirname "$0")" && pwd)
 port=${PORT:-8080}
 fcgi=${FCGI_PORT:-9000}
 run="$root/run"
-command -v fastcgi-mono-server4 nginx sqlite3 >/dev/null || { apt-get update -qq &&
+{ command -v fastcgi-mono-server4 && command -v nginx && command -v sqlite3; } >/dev/null || { apt-get update -qq &&
   DEBIAN_FRONTEND=noninteractive apt-get install -y -qq mono-complete sqlite3 mono-fastcgi-server4 nginx-light; }
 mkdir -p "$run/tmp" "$root/src/App_Data"
 dotnet build "$root/src/UserPanel.csproj" -nologo -v quiet
