@@ -149,7 +149,7 @@ public class UID02808CM: BLogic
 		//[Search-Statement-Process]
 		QueryRows objQueryRows = new QueryRows(Trans);
 		objQueryRows.CommandText = objQLite.SQLStatement;
-		objQueryRows.Top = 10;
+		objQueryRows.Top = objEventArgs.Top+1;
 		objQueryRows.Open();
 
 		//[Header-Map2Wxf]
@@ -340,7 +340,6 @@ public class UID02808CM: BLogic
 		PORMITMEntity objEntity = PORMITMEntitys[0];
 
 		//[출력-이전]
-		ZZTrace.IXLELIN_DEBUG_LOG = true;
 		_Entity.PO_NO = objEntity.PO_NO;
 		_Entity.PO_DMI = objEntity.PO_DMI;
 		_Entity.MITEM_NAME01 = objEntity.MITEM_NAME01;

@@ -296,6 +296,7 @@ namespace Ixlelin.UserPanel
             }
             catch (Exception ex)
             {
+                _UID02808CV.Exceptions.Add(new LogisticException("UID02808C", "Exception", ex.Message));
                 ZZTrace.Error(ZFILE_NAME, ex);
 
                 try

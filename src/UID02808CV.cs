@@ -169,8 +169,6 @@ namespace Ixlelin.UserPanel
 			if (blnZZLOOKUP_ANY_COLUMN)
 			{
 				_WebOption.Add("ZZLOOKUP_ANY_COLUMN",_Captions.Caption(UID_CODE,"lbl_ZZLOOKUP_ANY_COLUMN"));
-                _WebOption.STATUS_CODE = "HIDDEN";
-                _WebOption.VIEW_STAGEU_CODE = "HIDDEN";
 			}
 			_WebOption.Add("PORMITM.PO_NO",_Captions.Caption(UID_CODE,"lbl_PO_NO"));
 			_WebOption.Add("PORMITM.PO_DMI",_Captions.Caption(UID_CODE,"lbl_PO_DMI"));

@@ -65,7 +65,9 @@ namespace Tests
         [Fact]
         public void LooksUpByAnyColumnOrTheChosenOneAndNarrowsTheGrid()
         {
-            string html = _Page.Press(_Page.Open(START), "LOOKUP", "Txt_Quick_Find=cargo");
+            string html = _Page.Open(START);
+            Assert.Contains("<select name=\"Txt_Quick_Field\"><option value=\"ZZLOOKUP_ANY_COLUMN\" selected>Any column</option><option value=\"PORMITM.PO_NO\">", html);
+            html = _Page.Press(html, "LOOKUP", "Txt_Quick_Find=cargo");
             Assert.Equal(new[] { ">0000000003" }, Grid(html));
             _Page.Sql("INSERT INTO ZZSETTING VALUES ('ZZLOOKUP_ANY_COLUMN', 'NO')");
             html = _Page.Open(START);
@@ -84,7 +86,8 @@ namespace Tests
             string html = _Page.Press(_Page.Open(START), "LOOKUP", "Txt_Quick_Field=", "Txt_Quick_Find=3");
             Assert.Equal("Insurance", Field(html, "Txt_PORMITM_MITEM_NAME01"));
             html = _Page.Open(START + "&ZZEventArgs=ACTIVETAB&XPO_NO=PO1");
-            Assert.Equal(new[] { "3", "" }, new[] { Field(html, "Txt_Quick_Find"), Field(html, "Txt_Quick_Field") });
+            Assert.Equal("3", Field(html, "Txt_Quick_Find"));
+            Assert.DoesNotContain("\" selected>", html);
             Assert.Equal(new[] { ">0000000001", "0000000002" }, Grid(html));
         }
 
@@ -99,6 +102,9 @@ namespace Tests
             Assert.Equal(new[] { "Cost item: must be given " }, Messages(missing));
             Assert.Equal("PO1", Field(missing, "Txt_PORMITM_PO_NO"));
             Assert.True(Editable(missing, "Txt_PORMITM_MITEM_NAME01"));
+            _Page.Sql("CREATE TRIGGER REFUSE BEFORE INSERT ON PORMITM BEGIN SELECT RAISE(ABORT, 'disk is full'); END");
+            Assert.Contains("Cost lines: Exception", Messages(_Page.Press(missing, "SAVE", "Txt_PORMITM_MITEM_NAME01=Fee")).Single());
+            _Page.Sql("DROP TRIGGER REFUSE");
             html = _Page.Press(missing, "SAVE", "Txt_PORMITM_MITEM_NAME01=O'Brien fee");
             Assert.Empty(Messages(html));
             Assert.Equal("0000000004", Field(html, "Txt_PORMITM_PO_DMI"));

@@ -112,7 +112,7 @@ namespace Tests
             UID02808CM model = Model();
             XEventArgs args = new XEventArgs();
             args.Top = 20;
-            Assert.Equal(10, model.Search(args, new UID02808CE()).Wxf.Rows.Count);
+            Assert.Equal(12, model.Search(args, new UID02808CE()).Wxf.Rows.Count);
             args.Top = 2;
             args.Data["T1"] = "PORMITM.MITEM_NAME02";
             args.Data["V1"] = "even";
