@@ -292,7 +292,6 @@ namespace Ixlelin.Framework.UI
         public string Text = "";
         public string STATUS_CODE = "";
         public string VIEW_STATUS_CODE = "";
-        public string VIEW_STAGEU_CODE = "";
         public List<KeyValuePair<string, string>> Options = new List<KeyValuePair<string, string>>();
 
         public void Add(string value, string caption) { Options.Add(new KeyValuePair<string, string>(value, caption)); }
@@ -478,15 +477,11 @@ namespace Ixlelin.Framework.UI
                 html.Append(Button("ZZEventArgs", button["EVENT_ARGS"], "ZZEventStatus=" + button["EVENT_STATUS"], _Captions.Caption(UID_CODE, button["LABEL_ID"])));
             html.Append("</div><div class=\"ZZLookup\">");
             WebOption option = _Lookup.XWebOption;
-            if (option.STATUS_CODE == "HIDDEN") html.Append(Hidden(option.Name, option.Text));
-            else
-            {
-                html.Append("<select name=\"" + option.Name + "\">");
-                foreach (KeyValuePair<string, string> choice in option.Options)
-                    html.Append("<option value=\"" + HttpUtility.HtmlAttributeEncode(choice.Key) + "\"" + (choice.Key == option.Text ? " selected" : "") + ">"
-                        + HttpUtility.HtmlEncode(choice.Value) + "</option>");
-                html.Append("</select>");
-            }
+            html.Append("<select name=\"" + option.Name + "\">");
+            foreach (KeyValuePair<string, string> choice in option.Options)
+                html.Append("<option value=\"" + HttpUtility.HtmlAttributeEncode(choice.Key) + "\"" + (choice.Key == option.Text ? " selected" : "") + ">"
+                    + HttpUtility.HtmlEncode(choice.Value) + "</option>");
+            html.Append("</select>");
             html.Append("<input type=\"text\" name=\"" + _Lookup.Name + "\" value=\"" + HttpUtility.HtmlAttributeEncode(_Lookup.Text) + "\">");
             html.Append(Button("ZZEventArgs", "LOOKUP", "ZZEventStatus=VIEW", _Captions.Caption(UID_CODE, "lbl_LOOKUP")) + "</div>");
 
