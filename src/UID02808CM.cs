@@ -157,39 +157,36 @@ public class UID02808CM: BLogic
 
 		oWxf.XDeclareStart();
 		foreach (AttributeMapping objAttributeMapping in objQLite.AttributeMappings) {
-			AttributeMapping _Attr = (AttributeMapping)objAttributeMapping;
-			oWxf.XDeclare(_Attr);
+			oWxf.XDeclare(objAttributeMapping);
 		}
 		oWxf.XDeclareFinal();
 
 		//[Data-Maps]
-		ZZCOLUMN zZCOLUMN = new ZZCOLUMN();
-		zZCOLUMN.Trans = this.Trans;
+		ZZCOLUMN objColumn = new ZZCOLUMN();
+		objColumn.Trans = this.Trans;
 
 		object objColumnValue;
 		int nCol;
 
-		for(String strKeyColumnName = ""; !objQueryRows.EOF; oWxf.PK_DATA = strKeyColumnName, oWxf.Update(), objQueryRows.MoveNext())
+		for(String strKeyData = ""; !objQueryRows.EOF; oWxf.PK_DATA = strKeyData, oWxf.Update(), objQueryRows.MoveNext())
 		{
-			strKeyColumnName = "";
+			strKeyData = "";
 
 			oWxf.AddNew();
 			nCol = 0;
 			foreach (AttributeMapping objAttributeMapping in objQLite.AttributeMappings) {
-				AttributeMapping _Attr = (AttributeMapping)objAttributeMapping;
-
 				objColumnValue = objQueryRows[nCol];
-				oWxf[_Attr.Name] = objColumnValue;
+				oWxf[objAttributeMapping.Name] = objColumnValue;
 
 				//[Primary Key]
-				zZCOLUMN.getDefault(_Attr.TableName, _Attr.ColumnName);
+				objColumn.getDefault(objAttributeMapping.TableName, objAttributeMapping.ColumnName);
 
-				if (zZCOLUMN.PK_COLUMN_BIT) {
-					if (strKeyColumnName != "") {
-						strKeyColumnName += "|";
+				if (objColumn.PK_COLUMN_BIT) {
+					if (strKeyData != "") {
+						strKeyData += "|";
 					}
 
-					strKeyColumnName += ZZGeneral.Base64Encoder(_Attr.ColumnName + "=" + objColumnValue);
+					strKeyData += ZZGeneral.Base64Encoder(objAttributeMapping.ColumnName + "=" + objColumnValue);
 				}
 
 				nCol ++;
@@ -211,8 +208,6 @@ public class UID02808CM: BLogic
 			_Entity.Exceptions.Add(new LogisticException("UID02808C", "NotAccessRight", ""));
 			return _Entity;
 		}
-
-		List<UID02808CE> _ENTITYS = new List<UID02808CE>();
 
 		//[준비]
 		CriteriaRetrieve objRetrieveEntity = new CriteriaRetrieve(typeof(PORMITMEntity));
