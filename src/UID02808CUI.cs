@@ -320,7 +320,6 @@ namespace Ixlelin.UserPanel
             _UID02808CV.OnInit(objHttpContext);
 
             DbName = _UID02808CV.DbName;
-            DbName = _UID02808CV.DbName;
             ZZEventArgs = _UID02808CV.ZZEventArgs;
             ZZVIEW_STATUS_CODE = _UID02808CV.ZZVIEW_STATUS_CODE;
 
