@@ -134,14 +134,14 @@ namespace Ixlelin.UserPanel
 			// created before any of them is set up.
 			Trans = new StreamContext(DbName);
 			ZZTrace.Debug(ZFILE_NAME,"...123456...---"+ZZLiveBlock);
-			XLiveManagement x = XLiveManagement.getInstance();
-			x.DbName = DbName;
-			ZZLOGON_ID = x[ZZLiveBlock].getValue("LOGON_ID");
+			XLiveManagement objXLiveManagement = XLiveManagement.getInstance();
+			objXLiveManagement.DbName = DbName;
+			ZZLOGON_ID = objXLiveManagement[ZZLiveBlock].getValue("LOGON_ID");
 			// A language kept in the screen status wins. The logon block is used only when the
 			// status has none.
 			if (LOGON_LANG=="")
 			{
-				LOGON_LANG = x[ZZLiveBlock].getValue("LOGON_LANG");
+				LOGON_LANG = objXLiveManagement[ZZLiveBlock].getValue("LOGON_LANG");
 			}
 			_Convert.ZZLiveBlock = ZZLiveBlock;
 			_Convert.Trans = Trans;
